@@ -1,0 +1,12 @@
+using UnityEngine; 
+
+public class DisableOnLowEnd : MonoBehaviour 
+{ 
+	public DisableOnLowEnd() 
+	{ 
+	} 
+	
+	private void Awake() 
+	{ 
+	} 
+}

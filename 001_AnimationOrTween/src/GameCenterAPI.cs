@@ -1,0 +1,8 @@
+/// <summary>
+/// Placeholder with only an empty default constructor.
+/// </summary>
+public class GameCenterAPI {
+    public GameCenterAPI()
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine; 
+
+/// <summary>
+/// Internal, so only this assembly can implement it.
+/// </summary>
+internal interface ILightsUp
+{
+	void TurnLightOn(bool flicker);
+	void TurnLightOff(bool flicker); 
+}
