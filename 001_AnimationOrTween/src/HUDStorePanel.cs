@@ -23,8 +23,9 @@ public class HUDStorePanel : MonoBehaviour
 		// Trigger to call the function telling IAPManager to purchase the product ID 
 		UIButtonMessage buyButtonMessage = m_buyButton.gameObject.AddComponent<UIButtonMessage>(); 
 		buyButtonMessage.target = gameObject; 
-		buyButtonMessage.trigger = UIButtonMessage.UITrigger.OnClick; 
+		buyButtonMessage.trigger = AnimationOrTween.UITrigger.OnClick; 
 		buyButtonMessage.functionName = "Buy"; 
+		IAPHelper.Singleton.Init(null, null, null, id => PurchaseSucessful(), id => PurchaseFailed(), null, id => PurchaseCancelled());
 	} 
 
 	

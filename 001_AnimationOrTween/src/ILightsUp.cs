@@ -5,6 +5,6 @@ using UnityEngine;
 /// </summary>
 internal interface ILightsUp
 {
-	void TurnLightOn(bool flicker);
-	void TurnLightOff(bool flicker); 
+	void TurnLightOn(bool flicker = true);
+	void TurnLightOff(bool flicker = true); 
 }

@@ -359,5 +359,7 @@ public class StatsManager
         {
             stats += "\n" + "There were " + pair.Value + " " + pair.Key + " in the air at the same time";
         }
+
+		Debug.Log(stats);
 	}
 }

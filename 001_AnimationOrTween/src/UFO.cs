@@ -157,7 +157,7 @@ public class UFO : MonoBehaviour {
         if (itv != null)
         {
           // A ray that hits another UFO skips the whole shot, including the laser visual.
-          if (itv is UFO)
+          if (hit.collider.GetComponent<UFO>())
             continue;
             
           itv.Fling(null);
