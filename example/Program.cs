@@ -34,9 +34,9 @@ static class Program
 
 	static void Press(Component button)
 	{
-		button.SendMessage("OnPress", true);
-		button.SendMessage("OnPress", false);
-		button.SendMessage("OnClick");
+		button.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		button.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		button.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
 		EngineHost.Step();
 	}
 

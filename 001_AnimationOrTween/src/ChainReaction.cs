@@ -178,6 +178,7 @@ public class ChainReaction : MonoBehaviour
       if (chainer.currentStage != num)
       {
         chainer.StageEnd();
+        return;
       }
       
       objCounter++;

@@ -1,5 +1,6 @@
 /// <summary>
-/// A scene-wide effect: activating shows it, deactivating removes it.
+/// A scene-wide effect: activating shows it, deactivating removes it and frees the twister that
+/// set it off.
 /// </summary>
 public class GlobalEffect : BaseEffect, IGlobalEffect
 {
@@ -10,6 +11,8 @@ public class GlobalEffect : BaseEffect, IGlobalEffect
 
 	public override void Deactivate()
 	{
+		if (triggeredByTwister)
+			triggeredByTwister.ActiveEffect = EffectType.None;
 		Destroy(gameObject);
 	}
 }

@@ -6,6 +6,8 @@ using System.Linq;
 
 namespace UnityEngine
 {
+	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+
 	public sealed class GameObject : Object
 	{
 		[NonSerialized] internal readonly List<Component> components = new List<Component>();
@@ -84,15 +86,16 @@ namespace UnityEngine
 		// Calls the method of that name (any access, 0 or 1 parameter) on every script of this object, if active.
 		public void SendMessage(string methodName) => Send(methodName, new object[0]);
 		public void SendMessage(string methodName, object value) => Send(methodName, new[] { value });
+		public void SendMessage(string methodName, object value, SendMessageOptions options) => Send(methodName, new[] { value }, options);
 
-		void Send(string methodName, object[] args)
+		void Send(string methodName, object[] args, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			if (!activeInHierarchy) return;
 			bool received = false;
 			foreach (Component c in components.ToArray())
 				if (c is MonoBehaviour mb && !mb.destroyed)
 					received |= Engine.Call(mb, methodName, false, args);
-			if (!received) Debug.LogError("SendMessage " + methodName + " has no receiver!");
+			if (!received && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
 		public Rigidbody rigidbody => GetComponent<Rigidbody>();
@@ -119,6 +122,7 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() => m_go.GetComponentInChildren<T>();
 		public void SendMessage(string methodName) => m_go.SendMessage(methodName);
 		public void SendMessage(string methodName, object value) => m_go.SendMessage(methodName, value);
+		public void SendMessage(string methodName, object value, SendMessageOptions options) => m_go.SendMessage(methodName, value, options);
 
 		public Rigidbody rigidbody => m_go.rigidbody;
 		public Collider collider => m_go.collider;
