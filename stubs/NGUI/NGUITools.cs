@@ -1,5 +1,4 @@
 // Stand-in for NGUI's NGUITools and BetterList<T>: plain, only what the project calls.
-using System.Collections.Generic;
 using UnityEngine;
 
 public static class NGUITools
@@ -20,20 +19,12 @@ public class BetterList<T>
 	public T[] buffer = new T[0];
 	public int size;
 
-	public T this[int i]
-	{
-		get { return buffer[i]; }
-		set { buffer[i] = value; }
-	}
-
 	public void Add(T item)
 	{
 		if (size == buffer.Length)
 			System.Array.Resize(ref buffer, size == 0 ? 8 : size * 2);
 		buffer[size++] = item;
 	}
-
-	public void Clear() { size = 0; }
 
 	public T[] ToArray()
 	{
@@ -42,9 +33,4 @@ public class BetterList<T>
 		return result;
 	}
 
-	public IEnumerator<T> GetEnumerator()
-	{
-		for (int i = 0; i < size; i++)
-			yield return buffer[i];
-	}
 }

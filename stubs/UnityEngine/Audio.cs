@@ -16,15 +16,15 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f, pitch = 1f;
-		public bool mute, loop;
+		public bool mute;
 		double m_until;
 
-		// True for the clip's length after Play or PlayOneShot; a looping Play lasts until Stop.
+		// True for the clip's length after Play or PlayOneShot.
 		public bool isPlaying => Time.now < m_until;
 
 		public void Play()
 		{
-			if (clip != null) m_until = loop ? double.PositiveInfinity : Time.now + clip.length;
+			if (clip != null) m_until = Time.now + clip.length;
 		}
 
 		public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
@@ -42,9 +42,7 @@ namespace UnityEngine
 
 	public class AnimationState
 	{
-		public string name;
 		public float speed = 1f;
-		public bool enabled;
 	}
 
 	public class Animation : Behaviour
@@ -56,28 +54,20 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (!m_states.TryGetValue(name, out AnimationState s)) m_states[name] = s = new AnimationState { name = name };
+				if (!m_states.TryGetValue(name, out AnimationState s)) m_states[name] = s = new AnimationState();
 				return s;
 			}
 		}
 
-		public bool isPlaying => m_playing != null;
 		public bool IsPlaying(string name) => m_playing == name;
 
 		public bool Play(string animation)
 		{
-			foreach (AnimationState s in m_states.Values) s.enabled = false;
-			this[animation].enabled = true;
 			m_playing = animation;
 			return true;
 		}
 
 		public void CrossFade(string animation, float fadeLength = 0.3f) => Play(animation);
 
-		public void Stop()
-		{
-			foreach (AnimationState s in m_states.Values) s.enabled = false;
-			m_playing = null;
-		}
 	}
 }

@@ -40,9 +40,9 @@ namespace UnityEngine
 		public static void Click(Vector3 screenPosition)
 		{
 			Input.mousePosition = screenPosition;
-			Input.held[0] = Input.pressed[0] = true;
+			Input.pressed[0] = true;
 			Step();
-			Input.held[0] = Input.pressed[0] = false;
+			Input.pressed[0] = false;
 		}
 
 		// Forgets every object (no messages) and puts the engine's global state back as at start.
@@ -68,7 +68,6 @@ namespace UnityEngine
 			Time.frameCount = 0;
 			Time.deltaTime = FrameTime;
 			Input.mousePosition = Vector3.zero;
-			Array.Clear(Input.held, 0, Input.held.Length);
 			Array.Clear(Input.pressed, 0, Input.pressed.Length);
 			AudioListener.volume = 1f;
 			Screen.SetResolution(1024, 768, true);

@@ -15,7 +15,6 @@ namespace UnityEngine
 		public int layer { get; set; }
 		public string tag { get; set; } = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -114,7 +113,6 @@ namespace UnityEngine
 		public GameObject gameObject => m_go;
 		public Transform transform => m_go.transform;
 		public override string name { get { return m_go.name; } set { m_go.name = value; } }
-		public string tag { get { return m_go.tag; } set { m_go.tag = value; } }
 
 		public T GetComponent<T>() => m_go.GetComponent<T>();
 		public Component GetComponent(Type type) => m_go.GetComponent(type);

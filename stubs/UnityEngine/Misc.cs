@@ -13,14 +13,13 @@ namespace UnityEngine
 		internal static double now;
 		public static float time => (float)now;
 		public static float deltaTime { get; internal set; } = 0.02f;
-		public static float fixedDeltaTime { get; set; } = 0.02f;
+		public static float fixedDeltaTime { get; } = 0.02f;
 		public static int frameCount { get; internal set; }
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) => Console.WriteLine(message);
-		public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
 		public static void LogError(object message) => Console.WriteLine("Error: " + message);
 	}
 
@@ -49,15 +48,8 @@ namespace UnityEngine
 		internal static void Reload() => s_values = null;
 
 		public static void SetInt(string key, int value) => Values[key] = value.ToString(CultureInfo.InvariantCulture);
-		public static void SetFloat(string key, float value) => Values[key] = value.ToString("R", CultureInfo.InvariantCulture);
-		public static void SetString(string key, string value) => Values[key] = value;
 		public static int GetInt(string key, int defaultValue = 0) =>
 			Values.TryGetValue(key, out string s) && int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out int v) ? v : defaultValue;
-		public static float GetFloat(string key, float defaultValue = 0f) =>
-			Values.TryGetValue(key, out string s) && float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out float v) ? v : defaultValue;
-		public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out string s) ? s : defaultValue;
-		public static bool HasKey(string key) => Values.ContainsKey(key);
-		public static void DeleteKey(string key) => Values.Remove(key);
 		public static void DeleteAll() => Values.Clear();
 
 		public static void Save()
@@ -77,14 +69,12 @@ namespace UnityEngine
 
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13
+		IPhonePlayer = 8, LinuxPlayer = 13
 	}
 
 	public static class Application
 	{
 		public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-		public static bool isPlaying => true;
-		public static bool isEditor => false;
 	}
 
 	// Layer names come from ProjectSettings/TagManager.asset, looked for above the program and the working folder.
@@ -125,15 +115,12 @@ namespace UnityEngine
 				if (pair.Value == layerName) return pair.Key;
 			return -1;
 		}
-
-		public static string LayerToName(int layer) => Layers.TryGetValue(layer, out string name) ? name : "";
 	}
 
 	public static class Input
 	{
-		internal static readonly bool[] held = new bool[3], pressed = new bool[3];
+		internal static readonly bool[] pressed = new bool[3];
 		public static Vector3 mousePosition { get; set; }
-		public static bool GetMouseButton(int button) => held[button];
 		public static bool GetMouseButtonDown(int button) => pressed[button];
 	}
 }

@@ -126,10 +126,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class ScriptableObject : Object
-	{
-		public static T CreateInstance<T>() where T : ScriptableObject => Activator.CreateInstance<T>();
-	}
+	public class ScriptableObject : Object { }
 
 	public class YieldInstruction { }
 
@@ -168,7 +165,6 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
 	public sealed class ContextMenu : Attribute
 	{
-		public readonly string menuItem;
-		public ContextMenu(string name) { menuItem = name; }
+		public ContextMenu(string name) { }
 	}
 }

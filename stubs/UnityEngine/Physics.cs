@@ -12,7 +12,6 @@ namespace UnityEngine
 	{
 		public float mass = 1f, drag, angularDrag = 0.05f;
 		public bool useGravity = true, isKinematic;
-		public Vector3 angularVelocity;
 		internal Vector3 m_velocity;
 		[NonSerialized] internal bool sleeping;
 		// Colliders this body is in contact with: no new OnCollisionEnter for them until they part.
@@ -20,7 +19,6 @@ namespace UnityEngine
 
 		public Vector3 velocity { get { return m_velocity; } set { m_velocity = value; sleeping = false; } }
 		public bool IsSleeping() => sleeping;
-		public void WakeUp() => sleeping = false;
 
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
 		{
@@ -81,8 +79,7 @@ namespace UnityEngine
 
 	public struct ContactPoint
 	{
-		public Vector3 point, normal;
-		public Collider thisCollider, otherCollider;
+		public Collider otherCollider;
 	}
 
 	// What a script's OnCollisionEnter receives; collider and the rest are the other side.
@@ -92,17 +89,13 @@ namespace UnityEngine
 		public ContactPoint[] contacts;
 		public Collider collider;
 		public GameObject gameObject => collider.gameObject;
-		public Transform transform => collider.transform;
-		public Rigidbody rigidbody => collider.attachedRigidbody;
 	}
 
 	public struct RaycastHit
 	{
-		public Vector3 point, normal;
+		public Vector3 point;
 		public float distance;
 		public Collider collider;
-		public Transform transform => collider != null ? collider.transform : null;
-		public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
 	}
 
 	public static class Physics
@@ -139,9 +132,6 @@ namespace UnityEngine
 			return list;
 		}
 
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-			Raycast(new Ray(origin, direction), out _, maxDistance, layerMask);
-
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
 			Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
 
@@ -156,12 +146,7 @@ namespace UnityEngine
 				if ((layerMask & (1 << c.gameObject.layer)) == 0 || b.Contains(ray.origin) || !b.IntersectRay(ray, out float d)) continue;
 				if (d > maxDistance || (hit && d >= hitInfo.distance)) continue;
 				hit = true;
-				Vector3 p = ray.GetPoint(d), off = p - b.center, n = Vector3.zero;
-				int axis = 0;
-				for (int i = 1; i < 3; i++)
-					if (Mathf.Abs(off[i]) / Mathf.Max(b.extents[i], 1e-6f) > Mathf.Abs(off[axis]) / Mathf.Max(b.extents[axis], 1e-6f)) axis = i;
-				n[axis] = Mathf.Sign(off[axis]);
-				hitInfo = new RaycastHit { point = p, normal = n, distance = d, collider = c };
+				hitInfo = new RaycastHit { point = ray.GetPoint(d), distance = d, collider = c };
 			}
 			return hit;
 		}
@@ -223,11 +208,10 @@ namespace UnityEngine
 							rb.m_velocity = Vector3.zero;
 							rb.sleeping = true;
 						}
-						Vector3 point = b.ClosestPoint(a.center);
 						Send(self.gameObject, "OnCollisionEnter", new Collision { collider = other, relativeVelocity = rel,
-							contacts = new[] { new ContactPoint { point = point, normal = normal, thisCollider = self, otherCollider = other } } });
+							contacts = new[] { new ContactPoint { otherCollider = other } } });
 						Send(other.gameObject, "OnCollisionEnter", new Collision { collider = self, relativeVelocity = rel,
-							contacts = new[] { new ContactPoint { point = point, normal = -normal, thisCollider = other, otherCollider = self } } });
+							contacts = new[] { new ContactPoint { otherCollider = self } } });
 					}
 				// A contact ends once the bodies are apart by more than a hair.
 				rb.touching.RemoveWhere(c => !c || !c.enabled || !own.Any(s => s && new Bounds(s.bounds.center, s.bounds.size + Vector3.one * 0.02f).Intersects(c.bounds)));

@@ -34,13 +34,10 @@ namespace UnityEngine
 		readonly Dictionary<string, Color> m_colors = new Dictionary<string, Color>();
 		readonly Dictionary<string, float> m_floats = new Dictionary<string, float>();
 		readonly Dictionary<string, Vector2> m_offsets = new Dictionary<string, Vector2>();
-		public Shader shader;
-		public Texture mainTexture;
 		public string[] shaderKeywords = new string[0];
 
 		public Material(Shader shader)
 		{
-			this.shader = shader;
 			name = shader != null ? shader.name : "";
 			m_colors["_Color"] = Color.white;
 		}
@@ -48,8 +45,6 @@ namespace UnityEngine
 		public Material(Material source)
 		{
 			name = source.name;
-			shader = source.shader;
-			mainTexture = source.mainTexture;
 			shaderKeywords = (string[])source.shaderKeywords.Clone();
 			m_colors = new Dictionary<string, Color>(source.m_colors);
 			m_floats = new Dictionary<string, float>(source.m_floats);
@@ -72,7 +67,6 @@ namespace UnityEngine
 
 		public static Shader Find(string name) => new Shader { name = name };
 		public static void SetGlobalColor(string propertyName, Color color) => s_colors[propertyName] = color;
-		public static Color GetGlobalColor(string propertyName) => s_colors.TryGetValue(propertyName, out Color c) ? c : default;
 		public static void SetGlobalFloat(string propertyName, float value) => s_floats[propertyName] = value;
 		public static float GetGlobalFloat(string propertyName) => s_floats.TryGetValue(propertyName, out float f) ? f : 0f;
 	}
@@ -156,22 +150,14 @@ namespace UnityEngine
 
 	public class MeshFilter : Component
 	{
-		public Mesh sharedMesh;
-		public Mesh mesh { get { return sharedMesh; } set { sharedMesh = value; } }
+		public Mesh mesh;
 	}
 
-	public class Texture : Object
-	{
-		public int width, height;
-	}
+	public class Texture : Object { }
 
 	public class Texture2D : Texture
 	{
-		public Texture2D(int width, int height)
-		{
-			this.width = width;
-			this.height = height;
-		}
+		public Texture2D(int width, int height) { }
 	}
 
 	// Records what was drawn, for the tests.
@@ -180,19 +166,16 @@ namespace UnityEngine
 		public struct Shape
 		{
 			public string Kind;
-			public Vector3 A, B;
-			public float Radius;
-			public Color Color;
 		}
 
 		public static readonly List<Shape> Drawn = new List<Shape>();
 		public static Color color { get; set; } = Color.white;
 
-		static void Add(string kind, Vector3 a, Vector3 b, float radius) => Drawn.Add(new Shape { Kind = kind, A = a, B = b, Radius = radius, Color = color });
-		public static void DrawLine(Vector3 from, Vector3 to) => Add("Line", from, to, 0f);
-		public static void DrawWireSphere(Vector3 center, float radius) => Add("WireSphere", center, Vector3.zero, radius);
-		public static void DrawSphere(Vector3 center, float radius) => Add("Sphere", center, Vector3.zero, radius);
-		public static void DrawCube(Vector3 center, Vector3 size) => Add("Cube", center, size, 0f);
-		public static void DrawWireCube(Vector3 center, Vector3 size) => Add("WireCube", center, size, 0f);
+		static void Add(string kind) => Drawn.Add(new Shape { Kind = kind });
+		public static void DrawLine(Vector3 from, Vector3 to) => Add("Line");
+		public static void DrawWireSphere(Vector3 center, float radius) => Add("WireSphere");
+		public static void DrawSphere(Vector3 center, float radius) => Add("Sphere");
+		public static void DrawCube(Vector3 center, Vector3 size) => Add("Cube");
+		public static void DrawWireCube(Vector3 center, Vector3 size) => Add("WireCube");
 	}
 }

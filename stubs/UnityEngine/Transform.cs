@@ -18,7 +18,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return m_localPosition; } set { m_localPosition = value; } }
 		public Quaternion localRotation { get { return m_localRotation; } set { m_localRotation = value; } }
 		public Vector3 localScale { get { return m_localScale; } set { m_localScale = value; } }
-		public Vector3 localEulerAngles { get { return m_localRotation.eulerAngles; } set { m_localRotation = Quaternion.Euler(value); } }
 
 		public Vector3 position
 		{
@@ -32,10 +31,10 @@ namespace UnityEngine
 			set { m_localRotation = m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 eulerAngles => rotation.eulerAngles;
 		public Vector3 lossyScale => m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale);
 
-		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
+		public Vector3 forward => rotation * Vector3.forward;
 		public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.FromToRotation(right, value) * rotation; } }
 		public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation(up, value) * rotation; } }
 
@@ -71,9 +70,6 @@ namespace UnityEngine
 			m_parent = null;
 		}
 
-		public Transform root => m_parent == null ? this : m_parent.root;
-		public int childCount => m_children.Count;
-		public Transform GetChild(int index) => m_children[index];
 		public IEnumerator GetEnumerator() => m_children.ToArray().GetEnumerator();
 
 		public Vector3 TransformPoint(Vector3 p)
