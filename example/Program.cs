@@ -93,6 +93,7 @@ static class Program
 		store.m_sparkles = Make("Sparkles", storeGo.transform.position, storeGo.transform);
 		store.m_blanker.gameObject.SetActive(false);
 		store.m_errorPopup.SetActive(false);
+		storeGo.SetActive(false);
 
 		var audio = Make("Audio", Vector3.zero).AddComponent<AudioManager>();
 		audio.score = audio.siren = audio.payoff = audio.morning = clip;
@@ -200,6 +201,13 @@ static class Program
 		System.Console.WriteLine("Score: " + GameManager.Singleton.m_score);
 		System.Console.WriteLine("HUD texts: " + string.Join(", ", texts));
 		StatsManager.PrintStats();
+
+		IAPManager.SetCurrentSelectedProductID("level_2");
+		store.Show();
+		run(0.5f);
+		System.Console.WriteLine("Store: " + store.m_title.text + " | " + store.m_description.text + " | " + store.m_buyButtonLabel.text);
+		Press(store.m_buyButton);
+		System.Console.WriteLine("After buy: error shown " + store.m_errorPopup.activeSelf + ", load icon " + hud.m_loadIcon.activeSelf);
 	}
 
 	static void StoreScene()

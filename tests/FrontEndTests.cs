@@ -171,18 +171,20 @@ public class FrontEndTests : SceneTest
 		m_store.m_sparkles = Add<Light>("Sparkles", go.transform).gameObject;
 		m_store.m_blanker.gameObject.SetActive(false);
 		m_store.m_errorPopup.SetActive(false);
-		var helper = Add<IAPHelper>("IAPHelper");
+		go.SetActive(false);
 		Wake();
-		return helper;
+		return IAPHelper.Singleton;
 	}
 
-	// Job 11: the store panel shows the product, an unpaid purchase fails, and the store's results reach the panel.
+	// Job 11: the store panel, hidden at load, shows the product, an unpaid purchase fails, and the store's results reach the panel.
 	[Fact]
 	public void StorePanelBuyFailsAndResults()
 	{
 		IAPHelper helper = Store();
 		IAPManager.SetCurrentSelectedProductID("level_2");
 		m_store.Show();
+		EngineHost.Run(0.5f);
+		Assert.True(m_store.gameObject.activeSelf);
 		Assert.Equal("N LEVEL_2", m_store.m_title.text);
 		Assert.Equal("BUY P: $$$", m_store.m_buyButtonLabel.text);
 		Assert.Same(m_store.m_lvlImages[0], m_store.m_image.mainTexture);

@@ -72,12 +72,12 @@ public abstract class SceneTest
 		cam.transform.rotation = Quaternion.Euler(90, 0, 0);
 		var terrain = Make("Terrain", new Vector3(0, -0.5f, 0));
 		terrain.layer = LayerMask.NameToLayer("Terrain");
-		terrain.AddComponent<BoxCollider>().size = new Vector3(400, 1, 400);
+		terrain.AddComponent<BoxCollider>().size = new Vector3(4000, 1, 4000);
 		return cam.AddComponent<Camera>();
 	}
 
 	// The managers every game script reaches: HUD, audio, level, effects (GodRay global, the others
-	// local) and the GameManager, woken last as it finds the HUD and the audio.
+	// local), the store helper and the GameManager, woken last as it finds the HUD and the audio.
 	protected GameManager Core()
 	{
 		World();
@@ -99,6 +99,7 @@ public abstract class SceneTest
 			effects.effects.Add(i == 0 ? (BaseEffect)fx.AddComponent<GlobalEffect>() : fx.AddComponent<LocalEffect>());
 			fx.SetActive(false);
 		}
+		Add<IAPHelper>("IAPHelper");
 		return Add<GameManager>("Game");
 	}
 

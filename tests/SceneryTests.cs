@@ -161,10 +161,10 @@ public class SceneryTests : SceneTest
 		Assert.Equal(new Vector3(100, 70, -100), ufo.transform.position);
 	}
 
-	Cow MakeCow()
+	Cow MakeCow(Vector3 position = default)
 	{
 		Core();
-		var go = Make("Cow", Vector3.zero);
+		var go = Make("Cow", position);
 		go.AddComponent<BoxCollider>().center = new Vector3(0, 0.5f, 0);
 		go.AddComponent<Animation>();
 		go.AddComponent<AudioSource>();
@@ -198,28 +198,37 @@ public class SceneryTests : SceneTest
 		Assert.True(cow.audio.isPlaying);
 	}
 
-	// A hard landing smashes the cow, which revives squashed and springs back; from over 300 high after over 5 s it scores the cowstronaut bonus.
+	// Flung by a twister, the cow comes down, smashes on the terrain, plays its land sound and revives squashed, then
+	// springs back; flung past 300 high for over 5 s it wears the helmet and scores the cowstronaut bonus.
 	[Fact]
-	public void CowSmashesRevivesAndGoesToSpace()
+	public void CowFlungLandsRevivesAndGoesToSpace()
 	{
-		var cow = MakeCow();
+		var cow = MakeCow(new Vector3(40, 0, 0));
+		cow.painSound = AudioClip.Create("pain", 1, 1, 44100, false);
+		cow.landSound = clip;
+		var twister = MakeTwister(new Vector3(20, 0, 0));
+		twister.m_speed = 30;
 		Wake();
 		var game = GameManager.Singleton;
-		foreach (var (up, time) in new[] { (30f, 3.5f), (200f, 1.6f), (100f, 3.5f) })
+		foreach (var (force, bonus, across) in new[] { (30f, 1000, 20f), (120f, 5000, -20f) })
 		{
 			int score = game.m_score;
-			cow.Fling(null);
-			cow.rigidbody.velocity = Vector3.up * up;
-			EngineHost.Run(time);
-			cow.rigidbody.velocity = Vector3.down * up;
-			EngineHost.Run(time + 0.1f);
-			Assert.True(cow.transform.localScale.y < 0.6f);
-			Assert.Equal(up == 100 ? 6000 : 2000, game.m_score - score);
-			Assert.Equal(up == 100, Texts().Contains("COWSTRANAUT!"));
-			Assert.Equal(up > 50, cow.spaceHelmet.activeSelf);
+			twister.m_flingForce = force;
+			// The pointer chases the walking cow and steers the twister across it.
+			for (int i = 0; i < 500 && cow.transform.position.y < 1; i++)
+			{
+				Input.mousePosition = ScreenAt(cow.transform.position.x + across, cow.transform.position.z);
+				EngineHost.Step();
+			}
+			for (int i = 0; i < 1000 && !cow.GetComponent<CowMovement>().enabled; i++) EngineHost.Step();
+			EngineHost.Step();
+			Assert.Equal(0, cow.transform.position.y, 2);
+			Assert.True(cow.audio.isPlaying && cow.transform.localScale.y < 0.6f);
+			Assert.Equal(2000 + bonus, game.m_score - score);
+			Assert.Equal(bonus == 5000, Texts().Contains("COWSTRANAUT!"));
+			Assert.Equal(bonus == 5000, cow.spaceHelmet.activeSelf);
 			EngineHost.Run(3);
 			Assert.Equal(Vector3.one, cow.transform.localScale);
-			Assert.True(cow.GetComponent<CowMovement>().enabled);
 		}
 	}
 

@@ -116,6 +116,7 @@ public class Cow : BaseObject {
 	public override void EnablePhysics()
 	{
 		myMovement.enabled = false;
+		rigidbody.useGravity = true;
 		isPhysicsOn = true;
 
 		audio.PlayOneShot(painSound, 2);

@@ -17,6 +17,12 @@ public class HUDManager : MonoBehaviour
 	// Levels are numbered from 1.
 	public int CurSelectedLevel = 1;
 
+	// The store panel is hidden at load, so the HUD joins the store to it.
+	void Start()
+	{
+		IAPHelper.Singleton.Init(null, null, null, id => m_storePanel.PurchaseSucessful(), id => m_storePanel.PurchaseFailed(), null, id => m_storePanel.PurchaseCancelled());
+	}
+
 	public void SpawnText(string text, Vector3 position, Color color, float time)
 	{
 		GameObject copy = (GameObject)Instantiate(m_textTemplate.gameObject, position, Quaternion.identity);

@@ -25,7 +25,6 @@ public class HUDStorePanel : MonoBehaviour
 		buyButtonMessage.target = gameObject; 
 		buyButtonMessage.trigger = AnimationOrTween.UITrigger.OnClick; 
 		buyButtonMessage.functionName = "Buy"; 
-		IAPHelper.Singleton.Init(null, null, null, id => PurchaseSucessful(), id => PurchaseFailed(), null, id => PurchaseCancelled());
 	} 
 
 	
