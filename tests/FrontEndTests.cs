@@ -49,6 +49,7 @@ public class FrontEndTests : SceneTest
 		m.badFogDist = 200;
 		m.badLightColor = Color.gray;
 		Wake();
+		EngineHost.Step();
 		return m;
 	}
 
@@ -80,7 +81,7 @@ public class FrontEndTests : SceneTest
 		Assert.Equal(46.2f, Camera.main.fieldOfView, 3);
 	}
 
-	// A tap skips the titles; MapSelect starts at the title end and Playing in game weather, both without the pan.
+	// A tap skips the titles; MapSelect starts at the title end, Play shown and pressable, and Playing in game weather, both without the pan.
 	[Fact]
 	public void TitlesSkipAndStartByState()
 	{
@@ -101,7 +102,13 @@ public class FrontEndTests : SceneTest
 			Assert.True(titles.rain.activeSelf);
 			Assert.Equal(Color.gray, titles.mainLight.color);
 			Assert.Equal(90, Camera.main.transform.eulerAngles.x, 1);
+			Assert.Equal(state == GameManager.GameState.MapSelect, m_panel.m_logo.activeSelf && m_panel.m_button.activeSelf && m_panel.m_button.collider.enabled && hud.m_menuButton.activeSelf);
 		}
+		Restart(GameManager.GameState.MapSelect);
+		Titles();
+		Press(m_panel.m_button.transform);
+		EngineHost.Run(1);
+		Assert.Equal(GameManager.GameState.Playing, GameManager.CurrentGameState);
 		Camera.main.gameObject.AddComponent<CameraAspectFixer>();
 		Assert.Equal(60, Camera.main.fieldOfView);
 	}
@@ -150,7 +157,9 @@ public class FrontEndTests : SceneTest
 		typeof(AudioManager).GetField("m_muted", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
 		Core();
 		Wake();
+		EngineHost.Step();
 		Assert.True(AudioManager.isMuted);
+		Assert.Equal(0, NGUITools.soundVolume);
 		AudioManager.Mute(false);
 	}
 

@@ -28,15 +28,21 @@ public class GameManager : MonoBehaviour
 		StatsManager.Init();
 		HUD = (HUDManager)FindObjectOfType(typeof(HUDManager));
 		AudioManager = (AudioManager)FindObjectOfType(typeof(AudioManager));
-		// AudioManager.Mute stores the setting; this is the one place that reads it back.
-		AudioManager.Mute(PlayerPrefs.GetInt("mute", 0) == 1);
 	}
 
-	void Start()
+	// Waits one frame, so every other Start has run: AudioManager's reset of the sound volume and
+	// its audio sources, and the titles panel's tweens.
+	IEnumerator Start()
 	{
+		yield return null;
+		// AudioManager.Mute stores the setting; this is the one place that reads it back.
+		AudioManager.Mute(PlayerPrefs.GetInt("mute", 0) == 1);
 		m_titles = (TitlesManager)FindObjectOfType(typeof(TitlesManager));
 		if (m_titles)
 			m_titles.StartTitles();
+		// A start in MapSelect jumps the weather to the title end; the titles panel follows, as on a tap.
+		if (m_titles && CurrentGameState == GameState.MapSelect)
+			HUD.m_titlesPanel.JumpToTitleEnd();
 	}
 
 	void Update()
