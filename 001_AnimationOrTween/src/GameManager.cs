@@ -39,10 +39,12 @@ public class GameManager : MonoBehaviour
 		AudioManager.Mute(PlayerPrefs.GetInt("mute", 0) == 1);
 		m_titles = (TitlesManager)FindObjectOfType(typeof(TitlesManager));
 		if (m_titles)
+		{
 			m_titles.StartTitles();
-		// A start in MapSelect jumps the weather to the title end; the titles panel follows, as on a tap.
-		if (m_titles && CurrentGameState == GameState.MapSelect)
-			HUD.m_titlesPanel.JumpToTitleEnd();
+			// A start in MapSelect jumps the weather to the title end; the titles panel follows, as on a tap.
+			if (CurrentGameState == GameState.MapSelect)
+				HUD.m_titlesPanel.JumpToTitleEnd();
+		}
 	}
 
 	void Update()
