@@ -9,6 +9,7 @@ public class FrontEndTests : SceneTest
 	HUDTitlesAnimate m_panel;
 	HUDStorePanel m_store;
 	PanelManager m_iap;
+	NightLight m_window;
 
 	static string Log(Action act)
 	{
@@ -48,6 +49,7 @@ public class FrontEndTests : SceneTest
 		m.goodFogDist = 100;
 		m.badFogDist = 200;
 		m.badLightColor = Color.gray;
+		m_window = Add<Light>("Window").gameObject.AddComponent<NightLight>();
 		Wake();
 		EngineHost.Step();
 		return m;
@@ -63,7 +65,9 @@ public class FrontEndTests : SceneTest
 		Assert.False(titles.rain.activeSelf);
 		Assert.False(m_panel.m_button.collider.enabled);
 		Assert.Equal(100, Shader.GetGlobalFloat("_FogEnd"));
-		EngineHost.Run(10);
+		// A window pulled down during the titles is passed over when the lights come on.
+		UnityEngine.Object.Destroy(m_window.gameObject);
+		Assert.DoesNotContain("Error", Log(() => EngineHost.Run(10)));
 		Assert.False(titles.isPlaying);
 		Assert.Equal(GameManager.GameState.MapSelect, GameManager.CurrentGameState);
 		Assert.True(titles.rain.activeSelf && titles.lightning.activeSelf && hud.m_menuButton.activeSelf);
@@ -87,7 +91,9 @@ public class FrontEndTests : SceneTest
 	{
 		TitlesManager titles = Titles();
 		EngineHost.Run(2);
-		EngineHost.Click(Vector3.zero);
+		UnityEngine.Object.Destroy(m_window.gameObject);
+		EngineHost.Step();
+		Assert.DoesNotContain("Error", Log(() => EngineHost.Click(Vector3.zero)));
 		Assert.False(titles.isPlaying);
 		Assert.Equal(GameManager.GameState.MapSelect, GameManager.CurrentGameState);
 		Assert.True(titles.rain.activeSelf && m_panel.m_button.collider.enabled && hud.m_menuButton.activeSelf);
@@ -133,7 +139,9 @@ public class FrontEndTests : SceneTest
 		AudioManager.Mute(false);
 		Assert.Equal(1, audioManager.volume);
 		AudioManager.FadeVolume(0, 1);
-		EngineHost.Run(1);
+		EngineHost.Run(0.1f);
+		Assert.InRange(AudioListener.volume, 0.5f, 0.95f);
+		EngineHost.Run(0.9f);
 		Assert.InRange(AudioListener.volume, 0, 0.05f);
 		audioManager.PlayMorningSong();
 		Assert.True(Playing(audioManager.morning));

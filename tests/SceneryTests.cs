@@ -94,19 +94,25 @@ public class SceneryTests : SceneTest
 		toggle.onSucked = true;
 		var linked = Thing<BaseObject>(new Vector3(0, 0, 10));
 		go.AddComponent<BreakupLinked>().linkedObjs = new[] { linked, null };
-		go.AddComponent<StopMovement>();
+		var stop = go.AddComponent<StopMovement>();
 		var move = go.AddComponent<MoveAlongPath>();
 		move.path = new SplinePath(new[] { Vector3.zero, Vector3.right * 10, Vector3.right * 20, Vector3.right * 30 });
 		move.speed = 5;
 		var bomb = Thing<BaseObject>(new Vector3(0, 0, -30));
 		var ex = bomb.gameObject.AddComponent<ExplodeOnSmashed>();
 		ex.radius = 5;
+		ex.force = 50;
 		ex.fx = Make("Fx", Vector3.zero);
 		var near = Thing<DestructableObject>(new Vector3(3, 0, -30));
 		var far = Thing<DestructableObject>(new Vector3(12, 0, -30));
+		var pushed = Thing<BaseObject>(new Vector3(0, 0, -27));
+		pushed.m_mass = 1;
 		Wake();
 		EngineHost.Run(1);
 		Assert.True(go.transform.position.x > 4);
+		// Switched off and on again, it still hands the object over to physics.
+		stop.enabled = false;
+		stop.enabled = true;
 		obj.Suck(twister);
 		EngineHost.Step();
 		Assert.True(shown.activeSelf && hidden.activeSelf && light.enabled);
@@ -119,6 +125,8 @@ public class SceneryTests : SceneTest
 		bomb.Smash();
 		Assert.False(near.enabled);
 		Assert.True(far.enabled);
+		// The blast's force, 50, falls off to 0.4 of it 3 away within the radius of 5.
+		Assert.Equal(50 * 0.4f * Time.fixedDeltaTime, pushed.rigidbody.velocity.z, 3);
 	}
 
 	// Job 8: the first saucer flies in, calls the invasion, disintegrates what its laser hits and flies off.
@@ -148,7 +156,7 @@ public class SceneryTests : SceneTest
 		Assert.Equal(new Vector3(120, 70, -7), ufo.transform.position);
 		EngineHost.Run(10);
 		Assert.Equal("INVASION!", hud.m_bonusLabel.text);
-		Assert.Equal(3, Object.FindObjectsOfType(typeof(UFO)).Length);
+		Assert.Equal(5, Object.FindObjectsOfType(typeof(UFO)).Length);
 		EngineHost.Run(4.5f);
 		Assert.False(target.enabled);
 		Assert.Same(mat, target.renderer.material);
@@ -159,6 +167,8 @@ public class SceneryTests : SceneTest
 		Assert.Equal(new Vector3(0, 22, 0), ufo.transform.position);
 		EngineHost.Run(6);
 		Assert.Equal(new Vector3(100, 70, -100), ufo.transform.position);
+		// The stacked saucers' rays that hit one another spared them.
+		Assert.Equal(5, Object.FindObjectsOfType(typeof(UFO)).Length);
 	}
 
 	Cow MakeCow(Vector3 position = default)

@@ -94,7 +94,7 @@ public class AudioManager : MonoBehaviour
         {
             fadeTimer -= Time.deltaTime;
             // Each frame lerps from the current listener volume, not a fixed start value.
-            float r = fadeTimer / fadeToTime;
+            float r = 1 - fadeTimer / fadeToTime;
             AudioListener.volume = Mathf.Lerp(AudioListener.volume, fadeTo, r);
         }
     }

@@ -16,6 +16,7 @@ public class Church : House
 		{
 			EffectManager.Singleton.EnableEffect(EffectType.GodRay, twister);
 
+			checkForFall = false;
 			StartCoroutine(EffectStartTimer());
 
 			checkingForEffect = true;

@@ -86,11 +86,10 @@ public class CowMovement : MonoBehaviour {
 	}
 
 	IEnumerator Turn(float angle) {
-		curAngle = transform.eulerAngles.y;
-		
 		// A turn already in progress absorbs new trigger hits.
 		if (rotating)
 		  yield break;
+		curAngle = transform.eulerAngles.y;
 		  
 		if (isIdle)
 		  animation.CrossFade("Walk", 0.2f);

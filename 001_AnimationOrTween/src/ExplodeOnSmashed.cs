@@ -41,7 +41,7 @@ public class ExplodeOnSmashed : MonoBehaviour
         
         //woosh!
         if (c.rigidbody)
-          c.rigidbody.AddExplosionForce(600, transform.position, radius);
+          c.rigidbody.AddExplosionForce(force, transform.position, radius);
       }
     }
     
@@ -54,6 +54,7 @@ public class ExplodeOnSmashed : MonoBehaviour
   void OnDrawGizmosSelected()
   {
     Gizmos.color = Color.red;
-    Gizmos.DrawWireSphere(transform.position, radius * transform.localScale.x);
+    // In play, Start has already scaled the radius.
+    Gizmos.DrawWireSphere(transform.position, Application.isPlaying ? radius : radius * transform.localScale.x);
   }
 }

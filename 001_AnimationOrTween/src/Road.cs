@@ -70,8 +70,8 @@ public class Road : MonoBehaviour{
 				// Starts at 1 so each step can draw back to the previous point; point 0 gets no
 				// cube.
 				for( int i = 1; i < splinePoints.Count; i++){
-					Gizmos.DrawCube( splinePoints[i] , Vector3.one );
-					Gizmos.DrawLine( splinePoints[i - 1], splinePoints[i] );
+					Gizmos.DrawCube( transform.TransformPoint( splinePoints[i] ) , Vector3.one );
+					Gizmos.DrawLine( transform.TransformPoint( splinePoints[i - 1] ), transform.TransformPoint( splinePoints[i] ) );
 				}
 
 			}else{

@@ -17,6 +17,6 @@ public class RotateAround : MonoBehaviour{
 
 	void OnDrawGizmosSelected(){
 		// Draw a sphere at where the rotate point is
-		Gizmos.DrawSphere( transform.TransformPoint( point ) , 2);
+		Gizmos.DrawSphere( Application.isPlaying ? point : transform.TransformPoint( point ) , 2);
 	}
 }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class StopMovement : MonoBehaviour {
 	
-	void Start() {
+	void OnEnable() {
 		GetComponent<BaseObject>().OnEnabledPhysics += Stop;
 	}
 	

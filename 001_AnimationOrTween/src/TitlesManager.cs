@@ -136,7 +136,7 @@ public class TitlesManager : MonoBehaviour {
 
         foreach(var light in nightLights)
         {
-            if (light != null)
+            if (light as Behaviour != null)
                 light.TurnLightOn(false);
         }
     }
@@ -219,7 +219,8 @@ public class TitlesManager : MonoBehaviour {
 
         foreach(var light in nightLights)
         {
-            light.TurnLightOn();
+            if (light as Behaviour != null)
+                light.TurnLightOn();
         }
 
         GameManager.CurrentGameState = GameManager.GameState.MapSelect;

@@ -105,7 +105,7 @@ public class UFO : MonoBehaviour {
   void SpawnInvasion()  {
 	int myNum = 0;
     
-    while(m_UFOcount++ <= MAX_UFOS){
+    while(m_UFOcount <= MAX_UFOS){
     	GameObject ufo = (GameObject)Instantiate(myPrefab, 
                                          new Vector3(100, 70, -100), Quaternion.identity);
     	UFO ufoComp = ufo.GetComponent<UFO>();

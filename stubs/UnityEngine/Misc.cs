@@ -75,6 +75,8 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+		// The host always plays the scene.
+		public static bool isPlaying => true;
 	}
 
 	// Layer names come from ProjectSettings/TagManager.asset, looked for above the program and the working folder.
