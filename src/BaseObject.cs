@@ -130,7 +130,7 @@ public class BaseObject : MonoBehaviour, ISmashable, ITwisterVunerable {
 						// Only the weaker of the two is tested. With forces 10 and 25, a hit
 						// faster than 10 units per second smashes the force-10 object. On equal
 						// forces the other object is tested.
-						ISmashable applicableObject = (smashedForce < smashableObj.SmashedForce)? this as ISmashable: smashableObj as ISmashable;
+						ISmashable applicableObject = (smashedForce < smashableObj.SmashedForce)? this : smashableObj;
 						
 						if(col.relativeVelocity.sqrMagnitude > applicableObject.SmashedForce * applicableObject.SmashedForce) {
 							applicableObject.Smash();	

@@ -22,7 +22,7 @@ public class EffectManager : MonoBehaviour
 		m_singleton = this;
 
 		// One flag per effect index, 0 to 6.
-		activeEffects = new bool[7];
+		activeEffects = new bool[(int)EffectType.MAX];
 		activeGlobalEffects = new Dictionary<EffectType, BaseEffect>();
 	}
 
@@ -84,7 +84,7 @@ public class EffectManager : MonoBehaviour
 
 	public void DisableAllEffects()
 	{
-		activeEffects = new bool[7];
+		activeEffects = new bool[(int)EffectType.MAX];
 
 		foreach (var kvp in activeGlobalEffects)
 			kvp.Value.Deactivate();

@@ -1,8 +1,5 @@
 /// <summary>
-/// Placeholder with only an empty default constructor.
+/// Placeholder with no members.
 /// </summary>
 public class GameCenterAPI {
-    public GameCenterAPI()
-    {
-    }
 }

@@ -91,7 +91,7 @@ public class IAPHelper : MonoBehaviour
         // The GameObject is renamed to the class name so native code can address callbacks to it
         // by a fixed name; the Callback* methods below are the receivers, so renaming them breaks
         // delivery.
-        gameObject.name = this.GetType().Name.ToString();
+        gameObject.name = this.GetType().Name;
         DontDestroyOnLoad(gameObject);
     }
 
@@ -183,7 +183,6 @@ public class IAPHelper : MonoBehaviour
             return null;
         }
 
-        IAPHelperNameSpace.ProductInfo info = null;
         // Off device these placeholders are returned, e.g. ID "gems" gives name "N gems" and price
         // "P: $$$".
         string displayName = "N " + contentIDStr;
@@ -197,8 +196,7 @@ public class IAPHelper : MonoBehaviour
             displayDescription = _GetProductDescription(contentIDStr);
         }
         
-        info = new IAPHelperNameSpace.ProductInfo(displayName, displayDescription, displayPrice, contentIDStr );
-        return info;
+        return new IAPHelperNameSpace.ProductInfo(displayName, displayDescription, displayPrice, contentIDStr );
     }
 
     public bool HasUnlockedItem(string contentIDStr)

@@ -14,7 +14,7 @@ public class RestoreButton : UIButton
 		// if the button has gone down ... 
 		if (isPressed) { 
 			//tell the helper we have clicked on the button 
-			panel.RestoreAllPurchases();; 
+			panel.RestoreAllPurchases(); 
 		} 
 	} 
 	

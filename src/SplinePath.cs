@@ -89,13 +89,13 @@ public class SplinePath : ScriptableObject{
     // Puts the gameobject on the path using the percentage along the path
     public void PutOnPath(GameObject go, float perc ){
         Vector3[] arrayPoints = m_points.ToArray();
-        Vector3 affoweVector = iTween.PointOnPath( arrayPoints , perc );
+        Vector3 onPathVector = iTween.PointOnPath( arrayPoints , perc );
         // The heading comes from a point 1% further along; the object's right axis is turned to
         // face it.
         Vector3 aheadVector = iTween.PointOnPath( arrayPoints , perc + 0.01f );
 
-        go.transform.position = affoweVector;
-        go.transform.right = Vector3.Normalize(aheadVector - affoweVector);
+        go.transform.position = onPathVector;
+        go.transform.right = Vector3.Normalize(aheadVector - onPathVector);
     }
 
     // Get the point on the path given a percentage along the path

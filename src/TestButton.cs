@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class TestButton : UIButton
 {
-	public TestButton()
-	{
-	}
-	
 	void Start() 
 	{ 
 	}
