@@ -55,7 +55,7 @@ public class FrontEndTests : SceneTest
 		return m;
 	}
 
-	// Job 1: Idle plays fair to storm, then the play button starts the game after the fade.
+	// Idle plays fair to storm, then the play button starts the game after the fade.
 	[Fact]
 	public void TitlesPlayToStormAndPlayStartsGame()
 	{
@@ -124,7 +124,7 @@ public class FrontEndTests : SceneTest
 		return audioManager.GetComponents<AudioSource>().Any(s => s.clip == c && s.isPlaying);
 	}
 
-	// Job 10: mute, fade, the morning song, the siren and the ching of a score.
+	// Mute, fade, the morning song, the siren and the ching of a score.
 	[Fact]
 	public void AudioMuteFadeAndSounds()
 	{
@@ -193,7 +193,7 @@ public class FrontEndTests : SceneTest
 		return IAPHelper.Singleton;
 	}
 
-	// Job 11: the store panel, hidden at load, shows the product, an unpaid purchase fails, and the store's results reach the panel.
+	// The store panel, hidden at load, shows the product, an unpaid purchase fails, and the store's results reach the panel.
 	[Fact]
 	public void StorePanelBuyFailsAndResults()
 	{
@@ -247,7 +247,7 @@ public class FrontEndTests : SceneTest
 		return helper;
 	}
 
-	// Job 12: Init, Get data, the store's data, Buy, Reset, Restore and the purchase callbacks.
+	// Init, Get data, the store's data, Buy, Reset, Restore and the purchase callbacks.
 	[Fact]
 	public void TestPanelDrivesHelper()
 	{
@@ -299,7 +299,7 @@ public class FrontEndTests : SceneTest
 		Assert.False(m_iap.infoLabels[2].buyButton.gameObject.activeSelf);
 	}
 
-	// Job 15: UIMeshSprite fills a quad from each six mesh indices, UICircleSprite is a sprite, TestButton logs on press and release.
+	// UIMeshSprite fills a quad from each six mesh indices, UICircleSprite is a sprite, TestButton logs on press and release.
 	[Fact]
 	public void WidgetsFillAndLog()
 	{

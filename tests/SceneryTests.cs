@@ -31,7 +31,7 @@ public class SceneryTests : SceneTest
 		return chain;
 	}
 
-	// Job 6: each stage flung raises the meltdown rate and lights the next; the last sets off the nuke.
+	// Each stage flung raises the meltdown rate and lights the next; the last sets off the nuke.
 	[Fact]
 	public void ChainReactionMeltsDownAndNukes()
 	{
@@ -70,7 +70,7 @@ public class SceneryTests : SceneTest
 		Assert.True(m_objs[3].enabled);
 	}
 
-	// Job 7: what the twister's suck and fling switch on the object, and a smash that blows up its neighbours.
+	// What the twister's suck and fling switch on the object, and a smash that blows up its neighbours.
 	[Fact]
 	public void FlingAndSmashReactions()
 	{
@@ -129,7 +129,7 @@ public class SceneryTests : SceneTest
 		Assert.Equal(50 * 0.4f * Time.fixedDeltaTime, pushed.rigidbody.velocity.z, 3);
 	}
 
-	// Job 8: the first saucer flies in, calls the invasion, disintegrates what its laser hits and flies off.
+	// The first saucer flies in, calls the invasion, disintegrates what its laser hits and flies off.
 	[Fact]
 	public void UfoInvadesFiresAndFliesOff()
 	{
@@ -190,7 +190,7 @@ public class SceneryTests : SceneTest
 		return cow;
 	}
 
-	// Job 9: the cow idles, walks, turns from a fence (not from the terrain), idles again and moos within a minute.
+	// The cow idles, walks, turns from a fence (not from the terrain), idles again and moos within a minute.
 	[Fact]
 	public void CowIdlesWalksTurnsAndMoos()
 	{
@@ -248,7 +248,7 @@ public class SceneryTests : SceneTest
 		void Update() => road.path.PathEdit(road.CreateInEdit);
 	}
 
-	// Job 13: clicks on the terrain lay out the path; from the fourth point on the road's ribbon mesh is built.
+	// Clicks on the terrain lay out the path; from the fourth point on the road's ribbon mesh is built.
 	[Fact]
 	public void ClickedPathBuildsRoad()
 	{
@@ -281,7 +281,7 @@ public class SceneryTests : SceneTest
 		Assert.True(Vector3.Dot(car.transform.right, (pts[7] - pts[6]).normalized) > 0.95f);
 	}
 
-	// Job 14: spinning, orbiting, flipping fish, pushed bodies and smoke copies that differ.
+	// Spinning, orbiting, flipping fish, pushed bodies and smoke copies that differ.
 	[Fact]
 	public void SceneMoves()
 	{
@@ -311,7 +311,7 @@ public class SceneryTests : SceneTest
 		Assert.NotEqual(smokes[0].material.GetTextureOffset("_MainTex"), smokes[1].material.GetTextureOffset("_MainTex"));
 	}
 
-	// Job 14: the shadow follows its owner on the ground, fading with height; timed and low-end switches turn objects off.
+	// The shadow follows its owner on the ground, fading with height; timed and low-end switches turn objects off.
 	[Fact]
 	public void ShadowFollowsAndObjectsSwitchOff()
 	{

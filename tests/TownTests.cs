@@ -48,7 +48,7 @@ public class TownTests : SceneTest
 		EngineHost.Step();
 	}
 
-	// Job 2: the pointer steers the twister through a house: suck, fling, smash onto the terrain.
+	// The pointer steers the twister through a house: suck, fling, smash onto the terrain.
 	[Fact]
 	public void TwisterSucksFlingsAndSmashesAHouse()
 	{
@@ -184,7 +184,7 @@ public class TownTests : SceneTest
 		Assert.Equal(3000, game.m_score);
 	}
 
-	// Job 3: flings and landings are recorded, checked by achievements, printed; derived types are found.
+	// Flings and landings are recorded, checked by achievements, printed; derived types are found.
 	[Fact]
 	public void StatsRecordFlightsForAchievements()
 	{
@@ -233,7 +233,7 @@ public class TownTests : SceneTest
 		Assert.True(Achieved());
 	}
 
-	// Job 4: a global effect runs once until disabled (one or all); a local one rides its twister.
+	// A global effect runs once until disabled (one or all); a local one rides its twister.
 	[Fact]
 	public void EffectsRunGloballyAndOnTwisters()
 	{
@@ -279,7 +279,7 @@ public class TownTests : SceneTest
 		Assert.Equal(EffectType.RadioActive, t.ActiveEffect);
 	}
 
-	// Job 5: a zone scores, multiplies, shows text and starts its effect; another spawns a copy where a thing enters.
+	// A zone scores, multiplies, shows text and starts its effect; another spawns a copy where a thing enters.
 	[Fact]
 	public void TriggerZonesFire()
 	{
